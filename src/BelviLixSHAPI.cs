@@ -101,10 +101,8 @@ namespace PellaTec
         {
             try
             {
-                // Every failure, including a null instance, missing stored data or a null output
-                // list, is swallowed here, so callers get whatever was added before the fault and
-                // no error.
-                foreach (SHRelationship relationship in RevitSchemaUtility.getDataInSHInstance(instance).Relationships)
+                // No stored data means no relationships; any other fault reaches the caller.
+                foreach (SHRelationship relationship in RevitSchemaUtility.getDataInSHInstance(instance)?.Relationships ?? new List<SHRelationship>())
                 {
                     // Exact type checks mean a subclass of a listed relationship type falls
                     // through every branch and is ignored.
@@ -143,6 +141,7 @@ namespace PellaTec
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
