@@ -79,12 +79,12 @@ namespace PellaTec
 
         public static SHFamilyProperty GetSHFamilyProperty(Family Family)
         {
-            return RevitSchemaUtility.getDataInSHFamily((Autodesk.Revit.DB.Family)Family);
+            return RevitSchemaUtility.getDataInSHFamily(Family);
         }
 
         public static SHSymbolProperty GetSHSymbolProperty(FamilySymbol FamilySymbol)
         {
-            return RevitSchemaUtility.getDataInSHFamilySymbol((Autodesk.Revit.DB.FamilySymbol)FamilySymbol);
+            return RevitSchemaUtility.getDataInSHFamilySymbol(FamilySymbol);
         }
 
         public static SHInstanceProperty GetSHInstanceProperty(FamilyInstance instance)
