@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace BelviLixPluginsSHCalculateUtil
 {
-    public class SHModelUitl
+    public class SHModelUtil
     {
         public static void GetAllSHRootPoints(SHInstance shInstance, ref Dictionary<string, Point3D> rootPoints)
         {
@@ -39,7 +39,7 @@ namespace BelviLixPluginsSHCalculateUtil
             {
                 ElementData element = new ElementData { Id = shInstance.Id };
                 Dictionary<string, Point3D> rootPoints = element.RootPoints;
-                SHModelUitl.GetAllSHRootPoints(shInstance, ref rootPoints);
+                SHModelUtil.GetAllSHRootPoints(shInstance, ref rootPoints);
                 busiEles.Add(element);
             }
             return true;

@@ -172,7 +172,7 @@ namespace PellaTec
             Dictionary<string, Point3D> result = null;
 
             result = new Dictionary<string, Point3D>();
-            SHModelUitl.GetAllSHRootPoints(shInstance, ref result);
+            SHModelUtil.GetAllSHRootPoints(shInstance, ref result);
 
             foreach(var q in result)
             {
