@@ -40,11 +40,11 @@ namespace PellaTec
 
             // Only the first parameter with this name is read; a symbol without it is never
             // treated as a support or hanger.
-            IList<Parameter> parttypeidparameter = instance.Symbol.GetParameters("magiPartTypeId");
-            if(parttypeidparameter != null && parttypeidparameter.Count>0)
+            IList<Parameter> partTypeIdParameters = instance.Symbol.GetParameters("magiPartTypeId");
+            if(partTypeIdParameters != null && partTypeIdParameters.Count>0)
             {
                 // The type parameter must equal 751 exactly.
-                if(parttypeidparameter[0].AsInteger() != SHPartTypeId)
+                if(partTypeIdParameters[0].AsInteger() != SHPartTypeId)
                 {
                     return false;
                 }
