@@ -169,25 +169,20 @@ namespace PellaTec
                 return rootPoints;
             }
 
-            Dictionary<string, Point3D> result = null;
-
-            result = new Dictionary<string, Point3D>();
+            Dictionary<string, Point3D> result = new Dictionary<string, Point3D>();
             SHModelUtil.GetAllSHRootPoints(shInstance, ref result);
 
-            foreach(var q in result)
+            foreach(var root in result)
             {
-                Point3D tmpP;
-                tmpP = q.Value;
-
                 // Root points come back in millimetres and XYZ takes decimal feet, and 304.8 mm
                 // make one foot, so a Z of 3048 becomes 10.0.
-                var point = new XYZ(tmpP.X/304.8, tmpP.Y/304.8, tmpP.Z/304.8);
+                var point = new XYZ(root.Value.X/304.8, root.Value.Y/304.8, root.Value.Z/304.8);
 
                 // Points with no matching root plane, or with no root planes at all, are tagged
                 // ROOT_TYPE_NONE instead of being dropped.
-                if (shInstance.InstanceData.RootPlanes != null && shInstance.InstanceData.RootPlanes.ContainsKey(q.Key))
+                if (shInstance.InstanceData.RootPlanes != null && shInstance.InstanceData.RootPlanes.ContainsKey(root.Key))
                 {
-                    var item = new KeyValuePair<XYZ, RootPartType>(point,shInstance.InstanceData.RootPlanes[q.Key].RootType);
+                    var item = new KeyValuePair<XYZ, RootPartType>(point,shInstance.InstanceData.RootPlanes[root.Key].RootType);
                     rootPoints.Add(item);
                 }
                 else
